@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Stored weapon stats before upgrades; Weapon adds the upgrade bonuses on top.
+/// </summary>
+[System.Serializable]
+public class BaseWeapon
+{
+
+	public string Name;
+    public int Price;
+    public Enums.CoinType PriceType;
+    public int BaseDamage;
+    public int BaseRange;
+    public int BaseStability;
+    public int BaseMaxZoom;
+    public int BaseClipSize;
+    public float BaseReloadTime;
+    public bool Purchased;
+	
+}
