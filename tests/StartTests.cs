@@ -1,0 +1,14 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : Play
+{
+    [Fact]
+    public void SplashLeadsToTheMainMenuWithMainScriptsKept()
+    {
+        Start();
+        Assert.Equal("MainMenu", Scene);
+        Assert.NotNull(Main<ScreenManager>());
+        Assert.Contains("Button Weapons", Do("show"));
+    }
+}
