@@ -23,6 +23,14 @@ public class AdmobManager : MonoBehaviour {
     {
         instance = this;
         EnergyMngr = gameObject.GetComponent<EnergyManager>();
+
+        // The rewarded video is one shared instance, so its handlers are added once, not on every
+        // interstitial request.
+        rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+
+        rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
+        rewardBasedVideo.OnAdFailedToLoad += HandleOnRewardedAdFailedToLoad;
     }
 
     // Use this for initialization
@@ -49,11 +57,6 @@ public class AdmobManager : MonoBehaviour {
 
         interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
 
-        rewardBasedVideo = RewardBasedVideoAd.Instance;
-        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
-
-        rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
-        rewardBasedVideo.OnAdFailedToLoad += HandleOnRewardedAdFailedToLoad;
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
 

@@ -142,8 +142,8 @@ public class Citizen : MonoBehaviour {
     public void Hit(bool isBack, bool isHeadshot)
     {
         Health -= WeaponsManager.Instance.SelectedWeapon.Damage;
-        // Health starts at 100, so death comes once total damage reaches 40 or more.
-        if (Health <= 60)
+        // Death comes once the total damage reaches the health the citizen started with.
+        if (Health <= 0)
         {
             Death(isBack, isHeadshot);
         }

@@ -39,11 +39,12 @@ public class SuccessHud : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sets the total shown to the mission reward plus headshot points; the result is not saved.
+    /// Adds headshot points to the reward and shows the new total.
     /// </summary>
     public void UpdateHeadshot(int point)
     {
-        TotalRewardText.text = (reward + point).ToString();
+        reward += point;
+        TotalRewardText.text = reward.ToString();
     }
 
     void OnDestroy()

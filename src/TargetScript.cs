@@ -105,8 +105,7 @@ public class TargetScript : MonoBehaviour
         // exit; this changes the shared route component.
         NextActionIndex = Route.Length - 1;
         GameObject routeObj = Route[NextActionIndex];
-        actionData = routeObj.GetComponent<TargetActionData>();
-        actionData.Type = Enums.Action.Run;
+        routeObj.GetComponent<TargetActionData>().Type = Enums.Action.Run;
     }
 
     void FinishWaitAction ()

@@ -25,9 +25,7 @@ public class TopBarController : MonoBehaviour {
         EnergyMngr = GameObject.FindGameObjectWithTag("MainScripts").GetComponent<EnergyManager>();
         DiamondMngr = GameObject.FindGameObjectWithTag("MainScripts").GetComponent<DiamondManager>();
         DiamondText.text = DiamondMngr.Diamond.ToString();
-        // The coin label reads the "COINS" key, while CoinManager keeps its value under
-        // "UserCoin"; the label follows CoinManager only after a CoinChanged event.
-        CoinText.text = PlayerPrefs.GetInt("COINS").ToString();
+        CoinText.text = CoinMngr.Coin.ToString();
         Energy.value = EnergyMngr.Energy;
 
         // Writes the value just read back to "COINS"; int.Parse works because the text came from
