@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the blood setting, saved in PlayerPrefs under "BLOOD" and on by default.
+/// Holds the blood setting, saved in PlayerPrefs under "BLOOD"; off by default, as the settings
+/// slider starts at 0.
 /// </summary>
 public class SettingsManager : MonoBehaviour
 {
@@ -9,7 +10,7 @@ public class SettingsManager : MonoBehaviour
 
     void Awake()
     {
-        IS_BLOOD_ACTIVE = PlayerPrefs.GetInt("BLOOD", 1) == 1;
+        IS_BLOOD_ACTIVE = PlayerPrefs.GetInt("BLOOD", 0) == 1;
     }
 
     public static void SetBloodStatus(bool active)
