@@ -15,7 +15,7 @@ public static class Scenes
 
     public static void Register()
     {
-        videoAlert = Engine.Prefab(VideoAlertPopup);
+        videoAlert = Engine.Prefab(() => Popup<DamageAlertPopupScript>("VideoAlertPopup", "VIDEO_ALERT").gameObject);
         storePopup = Engine.Prefab(StorePopup);
         energyPopup = Engine.Prefab(EnergyPopup);
         settingsPopup = Engine.Prefab(SettingsPopup);
@@ -243,73 +243,61 @@ public static class Scenes
 
     // Prefabs
 
-    static GameObject Popup(string name, string word)
+    /// <summary>A popup: its title, its script and a Close button calling the script's DisposePopup.</summary>
+    static T Popup<T>(string name, string word) where T : Component, new()
     {
         GameObject popup = Obj(name);
         Label(popup, name + "Title", word);
-        return popup;
-    }
-
-    static GameObject VideoAlertPopup()
-    {
-        GameObject popup = Popup("VideoAlertPopup", "VIDEO_ALERT");
-        Btn(popup, "Close", popup.AddComponent<DamageAlertPopupScript>(), "DisposePopup", word: "CLOSE");
-        return popup;
+        T script = popup.AddComponent<T>();
+        Btn(popup, "Close", script, "DisposePopup", word: "CLOSE");
+        return script;
     }
 
     static GameObject DamageAlertPopup()
     {
-        GameObject popup = Popup("DamageAlertPopup", "DAMAGE_ALERT");
-        DamageAlertPopupScript script = popup.AddComponent<DamageAlertPopupScript>();
-        Btn(popup, "GoToArsenal", script, "GoToArsenal", word: "GO_TO_ARSENAL");
-        Btn(popup, "Close", script, "DisposePopup", word: "CLOSE");
-        return popup;
+        DamageAlertPopupScript script = Popup<DamageAlertPopupScript>("DamageAlertPopup", "DAMAGE_ALERT");
+        Btn(script.gameObject, "GoToArsenal", script, "GoToArsenal", word: "GO_TO_ARSENAL");
+        return script.gameObject;
     }
 
     static GameObject EnergyPopup()
     {
-        GameObject popup = Popup("EnergyPopup", "ENERGY");
-        EnergyBuyPopupController energy = popup.AddComponent<EnergyBuyPopupController>();
+        EnergyBuyPopupController energy = Popup<EnergyBuyPopupController>("EnergyPopup", "ENERGY");
         energy.StorePopup = storePopup;
-        Btn(popup, "WatchVideo", energy, "WatchVideoClicked", word: "WATCH_VIDEO");
-        Btn(popup, "BuyEnergy", energy, "BuyEnergyClicked", word: "BUY_ENERGY");
-        Btn(popup, "Close", energy, "DisposePopup", word: "CLOSE");
-        return popup;
+        Btn(energy.gameObject, "WatchVideo", energy, "WatchVideoClicked", word: "WATCH_VIDEO");
+        Btn(energy.gameObject, "BuyEnergy", energy, "BuyEnergyClicked", word: "BUY_ENERGY");
+        return energy.gameObject;
     }
 
     static GameObject StorePopup()
     {
-        GameObject popup = Popup("StorePopup", "MENU_STORE");
-        StorePopupController store = popup.AddComponent<StorePopupController>();
+        StorePopupController store = Popup<StorePopupController>("StorePopup", "MENU_STORE");
         foreach (string gem in new[] { "Blue", "Red", "Green", "Pink", "Yellow", "Purple" })
         {
-            typeof(StorePopupController).GetField(gem + "Header").SetValue(store, Label(popup, gem + "Name"));
-            typeof(StorePopupController).GetField(gem + "Price").SetValue(store, Label(popup, gem + "Price"));
-            Btn(popup, "Buy" + gem, store, "BuyAttempt", typeof(Gems).GetField(gem.ToUpper() + "_GEM").GetValue(null), "BUY");
+            typeof(StorePopupController).GetField(gem + "Header").SetValue(store, Label(store.gameObject, gem + "Name"));
+            typeof(StorePopupController).GetField(gem + "Price").SetValue(store, Label(store.gameObject, gem + "Price"));
+            Btn(store.gameObject, "Buy" + gem, store, "BuyAttempt", typeof(Gems).GetField(gem.ToUpper() + "_GEM").GetValue(null), "BUY");
         }
         store.Exchange = ExchangePopup();
-        Btn(popup, "GoExchange", store, "GoExchange", word: "EXCHANGE");
-        Btn(popup, "Close", store, "DisposePopup", word: "CLOSE");
-        return popup;
+        Btn(store.gameObject, "GoExchange", store, "GoExchange", word: "EXCHANGE");
+        return store.gameObject;
     }
 
     static GameObject ExchangePopup()
     {
-        GameObject popup = Popup("ExchangePopup", "EXCHANGE");
-        ExchangePopup exchange = popup.AddComponent<ExchangePopup>();
-        exchange.DiamondText = Label(popup, "DiamondLabel");
-        exchange.CoinText = Label(popup, "CoinsToGet");
-        exchange.DiamondIF = Obj("DiamondsToGive", popup).AddComponent<InputField>();
+        ExchangePopup exchange = Popup<ExchangePopup>("ExchangePopup", "EXCHANGE");
+        exchange.DiamondText = Label(exchange.gameObject, "DiamondLabel");
+        exchange.CoinText = Label(exchange.gameObject, "CoinsToGet");
+        exchange.DiamondIF = Obj("DiamondsToGive", exchange.gameObject).AddComponent<InputField>();
         exchange.DiamondIF.onValueChanged.AddPersistentListener(exchange, "DiamondChanged");
-        Btn(popup, "Exchange", exchange, "Exchange", word: "EXCHANGE");
-        Btn(popup, "Close", exchange, "DisposePopup", word: "CLOSE");
-        return popup;
+        Btn(exchange.gameObject, "Exchange", exchange, "Exchange", word: "EXCHANGE");
+        return exchange.gameObject;
     }
 
     static GameObject SettingsPopup()
     {
-        GameObject popup = Popup("SettingsPopup", "MENU_SETTINGS");
-        SettingsPopupController settings = popup.AddComponent<SettingsPopupController>();
+        SettingsPopupController settings = Popup<SettingsPopupController>("SettingsPopup", "MENU_SETTINGS");
+        GameObject popup = settings.gameObject;
         settings.PanelCanvas = popup;
         Label(popup, "MusicLabel", "MUSIC");
         settings.MusicVolumeObject = Slide(popup, "Music", 0, 1, settings, "MusicVolumeChanged").gameObject;
@@ -319,7 +307,6 @@ public static class Scenes
         settings.BloodObject = Slide(popup, "Blood", 0, 1, settings, "BloodChanged").gameObject;
         Label(popup, "LanguageLabel", "LANGUAGE");
         Obj("Language", popup).AddComponent<Dropdown>().gameObject.AddComponent<LanguageDropdown>();
-        Btn(popup, "Close", settings, "DisposePopup", word: "CLOSE");
         return popup;
     }
 

@@ -30,15 +30,14 @@ namespace GoogleMobileAds.Api
         public static bool FailLoads;
     }
 
-    public class InterstitialAd
+    /// <summary>What both ad kinds share: a load answers a frame later.</summary>
+    public class Ad
     {
-        bool loaded;
+        protected bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
-
-        public void LoadAd(AdRequest request) => Engine.nextFrame.Add(() =>
+        protected void Load() => Engine.nextFrame.Add(() =>
         {
             loaded = !AdNetwork.FailLoads;
             if (loaded)
@@ -48,6 +47,13 @@ namespace GoogleMobileAds.Api
         });
 
         public bool IsLoaded() => loaded;
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => Load();
 
         public void Show()
         {
@@ -56,25 +62,13 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : Ad
     {
         static RewardBasedVideoAd instance;
-        bool loaded;
         public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId) => Engine.nextFrame.Add(() =>
-        {
-            loaded = !AdNetwork.FailLoads;
-            if (loaded)
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-        });
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
 
         public void Show()
         {
