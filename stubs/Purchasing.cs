@@ -68,6 +68,7 @@ namespace UnityEngine.Purchasing
 
         /// <summary>Lets the next purchase be paid, for tests only.</summary>
         public static void PayNextPurchaseForTest() { payNext = true; }
+        internal static void Reset() { payNext = false; }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
