@@ -8,7 +8,7 @@ public class MenuTests : Play
 {
     static string Ago(int minutes) => DateTime.Now.AddMinutes(-minutes).ToString();
 
-    static int Energy => Main<EnergyManager>().Energy;
+    static int Energy => MainScripts<EnergyManager>().Energy;
 
     [Fact]
     public void TopBarShowsSavedValuesAndMirrorsChanges()
@@ -16,8 +16,8 @@ public class MenuTests : Play
         Start("{\"UserCoin\":750,\"UserDiamond\":20}");
         Assert.Contains("Text Coins: 750\nText Diamonds: 20\nSlider Energy: 5 (0..5)", Do("show"));
         Do("click Test");
-        Main<CoinManager>().Coin = 900;
-        Main<DiamondManager>().Diamond = 7;
+        MainScripts<CoinManager>().Coin = 900;
+        MainScripts<DiamondManager>().Diamond = 7;
         Assert.Contains("Text Coins: 900\nText Diamonds: 7\nSlider Energy: 4 (0..5)", Do("show"));
     }
 
@@ -27,10 +27,10 @@ public class MenuTests : Play
         Start("{\"UserDiamond\":20}");
         Assert.DoesNotContain("EnergyPopup", Do("click AddEnergy", "show"));
         Do("click Test", "click AddEnergy", "click BuyEnergy");
-        Assert.Equal((5, 5), (Energy, Main<DiamondManager>().Diamond));
+        Assert.Equal((5, 5), (Energy, MainScripts<DiamondManager>().Diamond));
         Assert.DoesNotContain("EnergyPopup", Do("show"));
         Do("click Test", "click AddEnergy", "click BuyEnergy");
-        Assert.Equal((4, 5), (Energy, Main<DiamondManager>().Diamond));
+        Assert.Equal((4, 5), (Energy, MainScripts<DiamondManager>().Diamond));
         Assert.Contains("StorePopupTitle", Do("show"));
         Do("click Test", "click Test", "click AddEnergy", "click WatchVideo");
         Assert.Equal(5, Energy);
@@ -46,7 +46,7 @@ public class MenuTests : Play
         Do("wait 4");
         Assert.Equal(3, Energy);
         AdNetwork.FailLoads = false;
-        Main<EnergyManager>().Energy = 0;
+        MainScripts<EnergyManager>().Energy = 0;
         Do("click Video");
         Assert.Equal(3, Energy);
         Assert.DoesNotContain("VideoAlertPopup", Do("show"));

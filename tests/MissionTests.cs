@@ -62,7 +62,7 @@ public class MissionTests : Play
         Missions();
         Assert.Contains("Button Start [Start] (can't press)", Do("click NextMission", "show"));
         Assert.Equal("Button Start can't be pressed\n", Do("click Start"));
-        Assert.Equal(5, Main<EnergyManager>().Energy);
+        Assert.Equal(5, MainScripts<EnergyManager>().Energy);
         string screen = Missions("{\"MISSION_0_0_0\":1}");
         Assert.Contains("Text MissionName: The Courier", screen);
         Assert.Contains("Button Start [Start]\n", screen);
@@ -76,7 +76,7 @@ public class MissionTests : Play
     {
         Missions();
         Do("click Start");
-        Assert.Equal(("Loading", 4), (Scene, Main<EnergyManager>().Energy));
+        Assert.Equal(("Loading", 4), (Scene, MainScripts<EnergyManager>().Energy));
         Do("wait 1");
         Assert.Equal("Game", Scene);
     }
@@ -86,7 +86,7 @@ public class MissionTests : Play
     {
         Missions("{\"UserEnergy\":0}");
         Assert.Contains("EnergyPopupTitle", Do("click Start", "show"));
-        Assert.Equal(("MissionScreen", 0), (Scene, Main<EnergyManager>().Energy));
+        Assert.Equal(("MissionScreen", 0), (Scene, MainScripts<EnergyManager>().Energy));
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public abstract class Play : IDisposable
         return output;
     }
 
-    protected static T Main<T>() => GameObject.FindGameObjectWithTag("MainScripts").GetComponent<T>();
+    protected static T MainScripts<T>() => GameObject.FindGameObjectWithTag("MainScripts").GetComponent<T>();
 
     protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 

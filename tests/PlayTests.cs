@@ -11,7 +11,7 @@ public class PlayTests : Play
     static GameObject[] Citizens => GameObject.FindGameObjectsWithTag("Citizen");
     static bool Dead(GameObject g) => g.GetComponent<Citizen>().IsDead;
     static string Text(string name) => Host.Find<Text>(name).text;
-    int Coins => Main<CoinManager>().Coin;
+    int Coins => MainScripts<CoinManager>().Coin;
 
     void Enter(string prefs = "{}", string group = "Group1")
     {
@@ -50,7 +50,7 @@ public class PlayTests : Play
     public void KillingTheWaitingTargetPlaysTheBulletCamThenSucceedsAndOpensTheNextMission()
     {
         Enter("{\"BLOOD\":1}");
-        int coins = Coins, energy = Main<EnergyManager>().Energy;
+        int coins = Coins, energy = MainScripts<EnergyManager>().Energy;
         Camera cam = GameObject.FindGameObjectWithTag("BulletCam").GetComponent<Camera>();
         Do("wait 5", "click Fire");
         Assert.True(Dead(Target));
@@ -61,7 +61,7 @@ public class PlayTests : Play
         Assert.False(cam.enabled);
         Assert.True(Ctrl.SucceedPanel.activeSelf);
         Assert.Equal(coins + 100, Coins);
-        Assert.Equal(energy + 1, Main<EnergyManager>().Energy);
+        Assert.Equal(energy + 1, MainScripts<EnergyManager>().Energy);
         Assert.Equal(1, PlayerPrefs.GetInt("MISSION_0_0_0"));
         Do("click Continue", "wait 2");
         Assert.Equal("MissionScreen", Scene);

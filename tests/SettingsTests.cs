@@ -10,11 +10,11 @@ public class SettingsTests : Play
     {
         Start();
         Do("click Settings", "slide Music 0.3", "slide Sound 0.6", "slide Blood 1");
-        SoundManager sound = Main<SoundManager>();
+        SoundManager sound = MainScripts<SoundManager>();
         Assert.Equal((0.3f, 0.6f, 0.3f, 0.6f), (sound.MusicVolume, sound.OtherVolume, sound.Music.volume, sound.Shoot.volume));
         Assert.True(SettingsManager.IS_BLOOD_ACTIVE);
         Restart();
-        Assert.Equal((0.3f, 0.6f), (Main<SoundManager>().Music.volume, Main<SoundManager>().Shoot.volume));
+        Assert.Equal((0.3f, 0.6f), (MainScripts<SoundManager>().Music.volume, MainScripts<SoundManager>().Shoot.volume));
         Assert.True(SettingsManager.IS_BLOOD_ACTIVE);
         Assert.Contains("Slider Music: 0.3 ", Do("click Settings", "show"));
     }

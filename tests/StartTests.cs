@@ -8,7 +8,7 @@ public class StartTests : Play
     {
         Start();
         Assert.Equal("MainMenu", Scene);
-        Assert.NotNull(Main<ScreenManager>());
+        Assert.NotNull(MainScripts<ScreenManager>());
         Assert.Contains("Button Weapons", Do("show"));
     }
 }

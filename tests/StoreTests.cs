@@ -3,7 +3,7 @@ using Xunit;
 
 public class StoreTests : Play
 {
-    static int Diamonds => Main<DiamondManager>().Diamond;
+    static int Diamonds => MainScripts<DiamondManager>().Diamond;
 
     [Fact]
     public void StoreShowsGemTitlesCutBeforeTheBracketAndPrices()
@@ -32,10 +32,10 @@ public class StoreTests : Play
         Do("click Store", "click GoExchange", "type DiamondsToGive 3");
         Assert.Contains("Text CoinsToGet: 60\n", Do("show"));
         Do("click Exchange");
-        Assert.Equal((160, 4), (Main<CoinManager>().Coin, Diamonds));
+        Assert.Equal((160, 4), (MainScripts<CoinManager>().Coin, Diamonds));
         Assert.DoesNotContain("ExchangePopupTitle", Do("show"));
         Assert.Contains("Text CoinsToGet: 80\nInputField DiamondsToGive: 4\n", Do("click Store", "click GoExchange", "type DiamondsToGive 9", "show"));
         Do("type DiamondsToGive ", "click Exchange");
-        Assert.Equal((160, 4), (Main<CoinManager>().Coin, Diamonds));
+        Assert.Equal((160, 4), (MainScripts<CoinManager>().Coin, Diamonds));
     }
 }
