@@ -102,7 +102,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) ? Convert.ToInt32(v) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) ? Convert.ToSingle(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) ? v.ToString() : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
 
         public static void DeleteKey(string key)
         {
