@@ -50,6 +50,9 @@ public class MenuTests : Play
         Do("click Video");
         Assert.Equal(3, Energy);
         Assert.DoesNotContain("VideoAlertPopup", Do("show"));
+        MainScripts<EnergyManager>().Energy = 0;
+        Do("wait 31", "click Video");
+        Assert.Equal(3, Energy);
     }
 
     [Fact]

@@ -70,6 +70,15 @@ public class PlayTests : Play
     }
 
     [Fact]
+    public void AnArmoredTargetSurvivesAShotThatLeavesItHealth()
+    {
+        Enter("{\"MISSION_0_0_0\":1,\"MISSION_0_0_1\":1}");
+        Do("wait 5", "click Fire");
+        Assert.Equal(50, Target.GetComponent<Citizen>().Health);
+        Assert.False(Dead(Target));
+    }
+
+    [Fact]
     public void HeadshotAddsItsPointsToTheReward()
     {
         Enter();
