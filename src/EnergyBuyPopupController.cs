@@ -15,10 +15,12 @@ public class EnergyBuyPopupController : MonoBehaviour
 
     public void WatchVideoClicked ()
     {
-        // The 3 energy is granted on click, before any ad is shown or even loaded.
-        EnergyMngr.Energy += 3;
+        // The 3 energy is granted only when a ready video is shown; otherwise one is loaded.
         if (AppLovin.IsIncentInterstitialReady())
+        {
+            EnergyMngr.Energy += 3;
             AppLovin.ShowRewardedInterstitial();
+        }
         else
             AppLovin.LoadRewardedInterstitial();
     }

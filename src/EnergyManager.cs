@@ -87,11 +87,11 @@ public class EnergyManager : MonoBehaviour {
 
         double lastMin = dif - (remPar * EnergyAddInterval);
 
-        if (remPar > 0)
+        if (remPar > 0 && Energy < MaxEnergy)
         {
             Debug.Log("last " + lastMin);
             // The timestamp moves back by the leftover, so partial progress toward the next point
-            // is kept.
+            // is kept; at the maximum the setter's reset marker stays.
             DateTime newPrevDT = DateTime.Now.AddMinutes(lastMin * -1);
             PlayerPrefs.SetString("PrevDatee", newPrevDT.ToString());
 

@@ -33,6 +33,8 @@ public class MenuTests : Play
         Assert.Equal((4, 5), (Energy, MainScripts<DiamondManager>().Diamond));
         Assert.Contains("StorePopupTitle", Do("show"));
         Do("click Test", "click Test", "click AddEnergy", "click WatchVideo");
+        Assert.Equal(2, Energy);
+        Do("click WatchVideo");
         Assert.Equal(5, Energy);
     }
 
@@ -91,6 +93,11 @@ public class MenuTests : Play
         PlayerPrefs.SetString("PrevDatee", Ago(45));
         Do("pause", "resume");
         Assert.Equal(5, Energy);
+        // An hour later at full energy, a game spends a point and gets none back.
+        if (DateTime.TryParse(PlayerPrefs.GetString("PrevDatee"), out DateTime saved))
+            PlayerPrefs.SetString("PrevDatee", saved.AddHours(-1).ToString());
+        MainScripts<EnergyManager>().PlayGame();
+        Assert.Equal(4, Energy);
     }
 
     [Fact]
