@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 public class GameController : MonoBehaviour {
 
@@ -80,9 +81,8 @@ public class GameController : MonoBehaviour {
             CitizenMaterials[i] = Materials[j++];
         }
 
-        // The arrays are the same length as their sources, so any null texture makes k run past
-        // the end of FemaleMat1.
-        CitizenFem1 = new Texture[FemaleMat1.Length];
+        // The arrays hold only the assigned textures, so empty slots are skipped.
+        CitizenFem1 = new Texture[FemaleMat1.Count(t => t != null)];
         int k = 0;
         for (int i = 0; i < CitizenFem1.Length; i++)
         {
@@ -92,7 +92,7 @@ public class GameController : MonoBehaviour {
             CitizenFem1[i] = FemaleMat1[k++];
         }
 
-        CitizenFem2 = new Texture[FemaleMat2.Length];
+        CitizenFem2 = new Texture[FemaleMat2.Count(t => t != null)];
         int l = 0;
         for (int i = 0; i < CitizenFem2.Length; i++)
         {

@@ -214,7 +214,7 @@ public class PlayerShooting : MonoBehaviour
             if (!PlayScreenCtrl.IsThereAnyTargetAlive())
             {
                 CreateBullet bullet = GameObject.FindGameObjectWithTag("BulletScript").GetComponent<CreateBullet>();
-                bullet.FireBullet(gameObject.transform.position + Vector3.one, shootHit.point, gameObject.transform.rotation);
+                bullet.FireBullet(gameObject.transform.position + Vector3.one, shootRay.GetPoint(hittedCitizens[0].Distance), gameObject.transform.rotation);
                 Invoke("PlaySound", 0.25f);
                 // Delays the bullet decrease by 0.1s on the finishing shot, so a reload triggered
                 // by it starts slightly later.

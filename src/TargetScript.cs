@@ -100,6 +100,8 @@ public class TargetScript : MonoBehaviour
     public void Escape ()
     {
         InAction = false;
+        // A pending wait would otherwise end the run before the exit.
+        CancelInvoke("FinishWaitAction");
 
         // Jumps to the final route point and makes it a run, so an alarmed target runs for the
         // exit; this changes the shared route component.
@@ -115,10 +117,12 @@ public class TargetScript : MonoBehaviour
 
 	void Update ()
     {
-        // Runs before the dead check, so killing a target during a step with CanDie false fails
-        // the mission on every later frame.
-        if (CitizenScript.IsDead && !actionData.CanDie)
+        // Killing a started target during a step with CanDie false fails the mission once.
+        if (IsStarted && !IsDead && CitizenScript.IsDead && !actionData.CanDie)
+        {
+            IsDead = true;
             PlayScrnCtrl.FailedMission(Enums.GameOverType.Timing);
+        }
 
 
         if (!IsStarted || CitizenScript.IsDead || TargetEscaped) return;

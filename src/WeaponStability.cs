@@ -13,10 +13,9 @@ public class WeaponStability : MonoBehaviour
 	
 	void Update ()
     {
-        // Integer division: Stability below 20 gives a divisor of 0 and an infinite sway; 40
-        // halves the base sway.
-        StabilityPos.x = Mathf.Sin(Time.time * 2) / (stabilityFactor / 20);
-        StabilityPos.y = Mathf.Sin(Time.time * 1.3f) * 0.5f / (stabilityFactor / 20);
+        // Stability 40 halves the base sway, 10 doubles it.
+        StabilityPos.x = Mathf.Sin(Time.time * 2) / (stabilityFactor / 20f);
+        StabilityPos.y = Mathf.Sin(Time.time * 1.3f) * 0.5f / (stabilityFactor / 20f);
 
         transform.localRotation = Quaternion.Euler(StabilityPos);
     }

@@ -137,6 +137,7 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 GetPoint(float distance) => origin + direction.normalized * distance;
     }
 
     public struct RaycastHit

@@ -70,6 +70,35 @@ public class PlayTests : Play
     }
 
     [Fact]
+    public void EmptyTextureSlotsAndAShakyWeaponStillGiveAPlayableLevel()
+    {
+        Start();
+        WeaponsManager.Instance.SelectedWeapon.BaseStability = 10;
+        Do("click Weapons", "wait 2", "click Missions", "wait 2", "click Start");
+        while (Scene != "Game")
+            Do("wait 0");
+        GameController game = Host.Find<GameController>("GameController");
+        game.FemaleMat1[0] = game.FemaleMat2[2] = null;
+        Do("wait 1", "click Play");
+        Assert.Equal(8, Citizens.Length);
+        Quaternion sway = GameObject.FindGameObjectWithTag("Weapon").transform.GetChild(0).localRotation;
+        Assert.InRange(Quaternion.Dot(Quaternion.Euler(Mathf.Sin(Time.time * 2) * 2, Mathf.Sin(Time.time * 1.3f), 0), sway), 0.999999f, 1.000001f);
+    }
+
+    [Fact]
+    public void AnAlarmedTargetRunsAllTheWayToTheExitEvenWhenItsWaitWasCut()
+    {
+        Enter();
+        Do("wait 8");
+        Player.rotation = Quaternion.Euler(-20, 0, 0);
+        Do("click Fire", "wait 2");
+        Assert.NotNull(Target);
+        Do("wait 5");
+        Assert.Null(Target);
+        Assert.Equal("The target escaped", Text("FailReason"));
+    }
+
+    [Fact]
     public void AnArmoredTargetSurvivesAShotThatLeavesItHealth()
     {
         Enter("{\"MISSION_0_0_0\":1,\"MISSION_0_0_1\":1}");
@@ -161,13 +190,17 @@ public class PlayTests : Play
     {
         Enter();
         SettingsManager.SetBloodStatus(false);
-        GameObject behind = Citizens[0];
+        GameObject behind = Citizens[0], grazed = Citizens[1];
         Do("wait 5");
         behind.transform.position = new Vector3(0, 0, 35);
+        grazed.transform.position = new Vector3(0.4f, 0, 40);
         Do("click Fire");
         Assert.True(Dead(Target));
         Assert.False(Dead(behind));
         Assert.Null(Target.transform.FindChild("Blood(Clone)"));
+        // The bullet cam flies to the target, not to where the ray last missed a body.
+        Do("wait 4");
+        Assert.True(GameObject.FindGameObjectWithTag("BulletCam").GetComponent<Camera>().enabled);
     }
 
     [Fact]
