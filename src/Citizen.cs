@@ -142,8 +142,9 @@ public class Citizen : MonoBehaviour {
     public void Hit(bool isBack, bool isHeadshot)
     {
         Health -= WeaponsManager.Instance.SelectedWeapon.Damage;
-        // Death comes once the total damage reaches the health the citizen started with.
-        if (Health <= 0)
+        // Death comes once the total damage reaches the health the citizen started with, and only
+        // once.
+        if (Health <= 0 && !IsDead)
         {
             Death(isBack, isHeadshot);
         }

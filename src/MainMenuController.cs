@@ -39,16 +39,15 @@ public class MainMenuController : MonoBehaviour
     public void WeaponScreenBtnClicked ()
     {
         BottomMenuAC.SetBool("IsOpen", false);
-        // The 0.5s argument is unused; loading begins at once, in the same frame as the closing
-        // animation.
+        // Loading begins 0.5s later, once the closing animation has played.
         StartCoroutine(GoToWeaponScreen(0.5f));
     }
 
     private IEnumerator GoToWeaponScreen (float time)
     {
+        yield return new WaitForSeconds(time);
         // Scene 2 by build index, the same one BackClicked on the mission screen loads.
         LoadingScreenManager.LoadScene(2);
-        yield return new WaitForSeconds(0f);
     }
 
     /// <summary>

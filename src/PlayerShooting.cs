@@ -189,9 +189,8 @@ public class PlayerShooting : MonoBehaviour
                         GameObject tempBlood = Instantiate(Blood);
                         tempBlood.transform.parent = shootHitObject.transform;
                         tempBlood.transform.localPosition = shootHitObject.transform.InverseTransformPoint(shootHit.point);
-                        // Uses the local-space normal as Euler angles, so the blood rotation is
-                        // only an approximation of the surface facing.
-                        tempBlood.transform.localRotation = Quaternion.Euler(shootHitObject.transform.InverseTransformPoint(shootHit.normal));
+                        // The blood faces out of the surface along the hit normal.
+                        tempBlood.transform.rotation = Quaternion.LookRotation(shootHit.normal);
                     }
                 }
 

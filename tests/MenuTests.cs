@@ -105,7 +105,7 @@ public class MenuTests : Play
     {
         Start();
         Assert.DoesNotContain("Button Home", Do("show"));
-        Do("click Weapons");
+        Do("click Weapons", "wait 0.6");
         Assert.Equal("Loading", Scene);
         Do("wait 2");
         Assert.Equal("WeaponScreen", Scene);

@@ -9,7 +9,7 @@ public class MissionTests : Play
     string Missions(string prefs = "{}")
     {
         Start(prefs);
-        Do("click Weapons", "wait 1", "click Missions", "wait 1");
+        Do("click Weapons", "wait 2", "click Missions", "wait 1");
         return Do("show");
     }
 
@@ -104,7 +104,10 @@ public class MissionTests : Play
     public void LoadingScreenFillsTheBarToOneBeforeTheSceneChanges()
     {
         Start();
-        Do("click Weapons", "wait 0");
+        Do("click Weapons");
+        while (Scene != "Loading")
+            Do("wait 0");
+        Do("wait 0");
         Image bar = Host.Find<Image>("ProgressBar"), fade = Host.Find<Image>("FadeOverlay");
         var fills = new List<float>();
         var alphas = new List<float>();
@@ -125,7 +128,7 @@ public class MissionTests : Play
     public void MissionTextsFollowTheChosenLanguage()
     {
         Start();
-        Do("click Settings", "select Language 1", "click Close", "click Weapons", "wait 1", "click Missions", "wait 1");
+        Do("click Settings", "select Language 1", "click Close", "click Weapons", "wait 2", "click Missions", "wait 1");
         Assert.Contains("Text MissionName: Kaçakçı\nText MissionNumber: 1/3\nText Description: Bir kaçakçı", Do("show"));
     }
 

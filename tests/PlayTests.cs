@@ -17,7 +17,7 @@ public class PlayTests : Play
     {
         Start(prefs);
         UnityEngine.Random.InitState(1);
-        Do("click Weapons", "wait 1", "click Missions", "wait 1", "click " + group, "click Start", "wait 1", "click Play");
+        Do("click Weapons", "wait 2", "click Missions", "wait 1", "click " + group, "click Start", "wait 1", "click Play");
     }
 
     static void Aim(GameObject at) => Player.rotation = Quaternion.LookRotation(at.transform.position + Vector3.up - Player.position);
