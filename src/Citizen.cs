@@ -105,7 +105,7 @@ public class Citizen : MonoBehaviour {
         {
             // The sink runs over 1.15 s; Vector3.Lerp clamps t to 0..1, so at 0.575 s the body is
             // halfway down and after 1.15 s it stays at the end point.
-            float timeSinceStart = (Time.time - DeathTime) * 1.0f;
+            float timeSinceStart = Time.time - DeathTime;
             float percentage = (timeSinceStart / 1.15f);
 
             gameObject.transform.position = Vector3.Lerp(DeathStartPos, DeathEndPos, percentage);
@@ -157,7 +157,7 @@ public class Citizen : MonoBehaviour {
             PlayScrnCtrl.SucceedPanel.GetComponent<SuccessHud>().UpdateHeadshot(25);
         }
 
-        DeathStartPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+        DeathStartPos = gameObject.transform.position;
         // The end height is an absolute world y of -1.15, not an offset, so bodies standing at any
         // height finish at the same level.
         DeathEndPos = new Vector3(DeathStartPos.x, -1.15f, DeathStartPos.z);

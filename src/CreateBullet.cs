@@ -53,7 +53,7 @@ public class CreateBullet : MonoBehaviour
 
         Bullet = Instantiate(Resources.Load("Bullet")) as GameObject;
         Model = Bullet.transform.FindChild("Model");
-        BulletSwirls = (Bullet.transform.FindChild("Model").GetChild(1)).GetComponent<ParticleSystem>();
+        BulletSwirls = Bullet.transform.FindChild("Model").GetChild(1).GetComponent<ParticleSystem>();
 
         Bullet.transform.rotation = Rot;
         Bullet.transform.position = StartPosition;
@@ -130,7 +130,7 @@ public class CreateBullet : MonoBehaviour
 
             case 2:
                 {
-                    float Timer = (Time.unscaledTime - StartTime) * 1f;
+                    float Timer = Time.unscaledTime - StartTime;
                     float T = Timer / StartToTargetTime;
 
                     Bullet.transform.position = Vector3.Lerp(StartPos, TargetPos, T);

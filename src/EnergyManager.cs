@@ -102,7 +102,7 @@ public class EnergyManager : MonoBehaviour {
         {
             CancelInvoke();
             // With 5 minutes left over, the next point comes in (10-5)*60 = 300 seconds.
-            float ff = Convert.ToSingle(((EnergyAddInterval - lastMin) * 60));
+            float ff = Convert.ToSingle((EnergyAddInterval - lastMin) * 60);
             RemainingTime = Convert.ToInt32(ff);
             Invoke("AddEnergyByTime", ff);
         }
@@ -127,8 +127,8 @@ public class EnergyManager : MonoBehaviour {
 
         if (Energy < MaxEnergy)
         {
-            RemainingTime = Convert.ToInt32((60f) * EnergyAddInterval);
-            Invoke("AddEnergyByTime", (60f) * EnergyAddInterval);
+            RemainingTime = Convert.ToInt32(60f * EnergyAddInterval);
+            Invoke("AddEnergyByTime", 60f * EnergyAddInterval);
         }
         else
         {

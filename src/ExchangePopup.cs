@@ -24,10 +24,10 @@ public class ExchangePopup : MonoBehaviour {
     public void Exchange ()
     {
         // An empty field counts as 0; other non-numeric text makes int.Parse throw.
-        DiamondMngr.Diamond -= int.Parse((DiamondIF.text == string.Empty ? "0" : DiamondIF.text));
+        DiamondMngr.Diamond -= int.Parse(DiamondIF.text == string.Empty ? "0" : DiamondIF.text);
         // Coins come from the shown preview text, so the rate used is the 20 per diamond set in
         // DiamondChanged.
-        CoinMngr.Coin += int.Parse((CoinText.text == string.Empty ? "0" : CoinText.text));
+        CoinMngr.Coin += int.Parse(CoinText.text == string.Empty ? "0" : CoinText.text);
 
         DisposePopup();
     }
@@ -36,12 +36,12 @@ public class ExchangePopup : MonoBehaviour {
     {
         // Entries at or above the balance are capped to the balance; e.g. 7 diamonds shows 140
         // coins.
-        if (int.Parse((DiamondIF.text == string.Empty ? "0" : DiamondIF.text)) < DiamondMngr.Diamond)
-            CoinText.text = (int.Parse((DiamondIF.text == string.Empty ? "0" : DiamondIF.text)) * 20).ToString();
+        if (int.Parse(DiamondIF.text == string.Empty ? "0" : DiamondIF.text) < DiamondMngr.Diamond)
+            CoinText.text = (int.Parse(DiamondIF.text == string.Empty ? "0" : DiamondIF.text) * 20).ToString();
         else
         {
             DiamondIF.text = DiamondMngr.Diamond.ToString();
-            CoinText.text = (int.Parse((DiamondIF.text == string.Empty ? "0" : DiamondIF.text)) * 20).ToString();
+            CoinText.text = (int.Parse(DiamondIF.text == string.Empty ? "0" : DiamondIF.text) * 20).ToString();
         }
     }
 }

@@ -136,8 +136,7 @@ public class GameController : MonoBehaviour {
     void CreateCitizen(Vector3 pos)
     {
         GameObject Citizen = Instantiate(Resources.Load("Citizen/tall-l") as GameObject);
-        Vector3 vector3 = pos;
-        Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+        Citizen.transform.position = pos;
         Citizen.GetComponent<Citizen>().SetMaterial(CitizenMaterials[Random.Range(0, CitizenMaterials.Length)]);
         Citizen.SetActive(true);
         Citizen.transform.parent = Citizen_.transform;
@@ -151,8 +150,7 @@ public class GameController : MonoBehaviour {
         if (i == 0 || i < 1)
         {
             GameObject Citizen = Instantiate(Resources.Load("Citizen/tall_girl1") as GameObject);
-            Vector3 vector3 = pos;
-            Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+            Citizen.transform.position = pos;
             Citizen.GetComponent<Citizen>().SetTexture1(CitizenFem1[Random.Range(0, CitizenFem1.Length)]);
             Citizen.SetActive(true);
             Citizen.transform.parent = FemaleCitizen_.transform;
@@ -160,8 +158,7 @@ public class GameController : MonoBehaviour {
         else if (i == 1 || i > 1)
         {
             GameObject Citizen = Instantiate(Resources.Load("Citizen/tall_girl2") as GameObject);
-            Vector3 vector3 = pos;
-            Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+            Citizen.transform.position = pos;
             Citizen.GetComponent<Citizen>().SetTexture2(CitizenFem2[Random.Range(0, CitizenFem2.Length)]);
             Citizen.SetActive(true);
             Citizen.transform.parent = FemaleCitizen_.transform;
@@ -178,24 +175,21 @@ public class GameController : MonoBehaviour {
         if (i == 0 || i < 1.25)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_farmer") as GameObject);
-             Vector3 vector3 = pos;
-             Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+             Citizen.transform.position = pos;
              Citizen.SetActive(true);
              Citizen.transform.parent = Citizen_.transform;
         }
         else if (i >= 1.25 && i < 2.5)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_StreetSweeper") as GameObject);
-             Vector3 vector3 = pos;
-             Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+             Citizen.transform.position = pos;
              Citizen.SetActive(true);
              Citizen.transform.parent = Citizen_.transform;
         }
         else if (i >= 2.5 || i < 4)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_Worker") as GameObject);
-             Vector3 vector3 = pos;
-             Citizen.transform.position = new Vector3(vector3.x, vector3.y, vector3.z);
+             Citizen.transform.position = pos;
              Citizen.SetActive(true);
              Citizen.transform.parent = Citizen_.transform;
         }

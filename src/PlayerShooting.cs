@@ -69,12 +69,9 @@ public class PlayerShooting : MonoBehaviour
 
     void AddBullet ()
     {
-        int temp;
-        // temp holds the count before the increment, so the reload is cancelled on the call after
-        // the clip is already full.
-        BulletCount = (temp = BulletCount) + 1;
-        // If the bullet becomes full
-        if (temp == bullets.Length)
+        // If the bullet becomes full; the count is compared before the increment, so the reload is
+        // cancelled on the call after the clip is already full.
+        if (BulletCount++ == bullets.Length)
         {
             CancelInvoke("AddBullet");
             PlayScreenCtrl.ReloadFinished();
