@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour {
         int i = Random.Range(0, 3);
         // Random.Range(0, 3) yields 0, 1 or 2, so the first prefab is chosen one time in three and
         // the second two times in three.
-        if (i == 0 || i < 1)
+        if (i == 0)
         {
             GameObject Citizen = Instantiate(Resources.Load("Citizen/tall_girl1") as GameObject);
             Citizen.transform.position = pos;
@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour {
             Citizen.SetActive(true);
             Citizen.transform.parent = FemaleCitizen_.transform;
         }
-        else if (i == 1 || i > 1)
+        else if (i >= 1)
         {
             GameObject Citizen = Instantiate(Resources.Load("Citizen/tall_girl2") as GameObject);
             Citizen.transform.position = pos;
@@ -172,21 +172,21 @@ public class GameController : MonoBehaviour {
 
         // With i from 0 to 3, farmer takes 0 and 1, street sweeper takes 2 and worker takes 3.
         int i = Random.Range(0, 4);
-        if (i == 0 || i < 1.25)
+        if (i < 2)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_farmer") as GameObject);
              Citizen.transform.position = pos;
              Citizen.SetActive(true);
              Citizen.transform.parent = Citizen_.transform;
         }
-        else if (i >= 1.25 && i < 2.5)
+        else if (i == 2)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_StreetSweeper") as GameObject);
              Citizen.transform.position = pos;
              Citizen.SetActive(true);
              Citizen.transform.parent = Citizen_.transform;
         }
-        else if (i >= 2.5 || i < 4)
+        else if (i == 3)
         {
              Citizen = Instantiate(Resources.Load("Citizen/tall_Worker") as GameObject);
              Citizen.transform.position = pos;

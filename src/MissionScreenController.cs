@@ -76,15 +76,15 @@ public class MissionScreenController : MonoBehaviour
 
     void UpdateButtons ()
     {
-        CityNext.interactable = (LevelsMngr.GetCityWithId(ActiveCity.Id + 1) == null) ? false : true;
-        CityBack.interactable = (LevelsMngr.GetCityWithId(ActiveCity.Id - 1) == null) ? false : true;
+        CityNext.interactable = LevelsMngr.GetCityWithId(ActiveCity.Id + 1) != null;
+        CityBack.interactable = LevelsMngr.GetCityWithId(ActiveCity.Id - 1) != null;
 
         LevelBack.interactable = (ActiveMission.Id > 0);
         LevelNext.interactable = (ActiveMissionGroup.Missions.Count > ActiveMission.Id + 1);
 
         // The damage hint shows when the mission's target health is above the selected weapon's
         // damage.
-        DamageRecommendedBtn.gameObject.SetActive((LevelsMngr.ActiveMission.Health > WeaponsManager.Instance.SelectedWeapon.Damage) ? true : false);
+        DamageRecommendedBtn.gameObject.SetActive(LevelsMngr.ActiveMission.Health > WeaponsManager.Instance.SelectedWeapon.Damage);
     }
 
     void UpdateCity (City city)
@@ -93,7 +93,7 @@ public class MissionScreenController : MonoBehaviour
         CitySelect.text = ActiveCity.Name;
 
         // City with Id 1 shows no mission details.
-        MissionDetail.SetActive(ActiveCity.Id == 1 ? false : true);
+        MissionDetail.SetActive(ActiveCity.Id != 1);
 
         GameObject Map = Instantiate(Resources.Load("Maps/" + ActiveCity.Name) as GameObject);
         Map.transform.SetParent(MapLayer.transform);

@@ -36,7 +36,7 @@ public class SettingsPopupController : MonoBehaviour {
 		// Without a blood slider the music slider value is read; blood is on only when the value
 		// is exactly 1.
 		Slider bloodSource = BloodSlider != null ? BloodSlider : MusicSlider;
-		SettingsManager.SetBloodStatus (bloodSource.value==1?true:false);
+		SettingsManager.SetBloodStatus (bloodSource.value == 1);
 	}
 
 	public void SoundVolumeChanged()
