@@ -144,7 +144,7 @@ public class PlayerShooting : MonoBehaviour
         shootRay.origin = transform.position;
         shootRay.direction = transform.forward;
 
-        Debug.DrawRay(transform.position, transform.forward * 100000, Color.green, 20);
+        Debug.DrawRay(transform.position, transform.forward * range, Color.green, 20);
         // The wide PossibleTarget colliders only pick candidates; the precise hit is checked
         // against each body's mesh on the Shootable layer.
         shootHits = Physics.RaycastAll(shootRay, range, possibleTargetMask);
