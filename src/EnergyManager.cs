@@ -66,10 +66,10 @@ public class EnergyManager : MonoBehaviour {
             return;
         }
 
-        string a = PlayerPrefs.GetString("PrevDatee", "nope");
+        string savedDate = PlayerPrefs.GetString("PrevDatee", "nope");
 
         // With no saved time, counting starts now.
-        if (a == "nope")
+        if (savedDate == "nope")
             PlayerPrefs.SetString("PrevDatee", DateTime.Now.ToString());
 
         string prev = PlayerPrefs.GetString("PrevDatee", DateTime.Now.ToString());
@@ -102,9 +102,9 @@ public class EnergyManager : MonoBehaviour {
         {
             CancelInvoke();
             // With 5 minutes left over, the next point comes in (10-5)*60 = 300 seconds.
-            float ff = Convert.ToSingle((EnergyAddInterval - lastMin) * 60);
-            RemainingTime = Convert.ToInt32(ff);
-            Invoke("AddEnergyByTime", ff);
+            float secondsToNext = Convert.ToSingle((EnergyAddInterval - lastMin) * 60);
+            RemainingTime = Convert.ToInt32(secondsToNext);
+            Invoke("AddEnergyByTime", secondsToNext);
         }
     }
 

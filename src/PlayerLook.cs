@@ -102,9 +102,9 @@ public class PlayerLook : MonoBehaviour {
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(PlayerXTargetAngle + OffsetX, PlayerYTargetAngle + OffsetY, 0), Time.unscaledDeltaTime * 3);
     }
 
-    internal void LockMove(bool p)
+    internal void LockMove(bool dontMove)
     {
-        DontMove = p;
+        DontMove = dontMove;
         
     }
 }
