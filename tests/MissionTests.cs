@@ -105,8 +105,7 @@ public class MissionTests : Play
     {
         Start();
         Do("click Weapons");
-        while (Scene != "Loading")
-            Do("wait 0");
+        StepUntil("Loading");
         Do("wait 0");
         Image bar = Host.Find<Image>("ProgressBar"), fade = Host.Find<Image>("FadeOverlay");
         var fills = new List<float>();

@@ -28,6 +28,14 @@ public abstract class Play : IDisposable
 
     protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
+    /// <summary>Runs single frames until the named scene is active, failing after ten seconds of them.</summary>
+    protected void StepUntil(string scene)
+    {
+        for (int frame = 0; Scene != scene && frame < 300; frame++)
+            Do("wait 0");
+        Assert.Equal(scene, Scene);
+    }
+
     /// <summary>Every test ends with no exception thrown by the game's scripts.</summary>
     public void Dispose()
     {

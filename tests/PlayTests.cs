@@ -75,8 +75,7 @@ public class PlayTests : Play
         Start();
         WeaponsManager.Instance.SelectedWeapon.BaseStability = 10;
         Do("click Weapons", "wait 2", "click Missions", "wait 2", "click Start");
-        while (Scene != "Game")
-            Do("wait 0");
+        StepUntil("Game");
         GameController game = Host.Find<GameController>("GameController");
         game.FemaleMat1[0] = game.FemaleMat2[2] = null;
         Do("wait 1", "click Play");
